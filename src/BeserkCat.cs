@@ -45,7 +45,7 @@ public class BeserkCat : MonoBehaviour
         //lost the player
         if (isBeserk && target == null)
         {
-            FindAndBerserk();
+            StartCoroutine(FindAndBerserk());
         }
     }
 
@@ -64,6 +64,7 @@ public class BeserkCat : MonoBehaviour
         catSpriteRenderer.sprite = GlobalSpriteStorage.beserkingCat;
         //move to the player
         catMovement.destination = target.transform;
+        catMovement.aiSetter.target = target.transform;
         catMovement.speed = 1;
         catMovement.LocationSecured = true;
         isBeserk = true;
