@@ -23,7 +23,7 @@ namespace UnityEngine
         internal static bool pressed;
         internal static KeyCode? key;
         static Button clicked;
-        static int frame;
+        internal static int frame;
 
         public static bool Quit { get; internal set; }
 

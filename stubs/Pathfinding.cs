@@ -32,6 +32,8 @@ namespace Pathfinding
         public int width = 20;
         public int depth = 12;
         public float nodeSize = 1f;
+        private bool[,] walkable;
+        private int readFrame = -1;
 
         public AstarPath()
         {
@@ -43,11 +45,23 @@ namespace Pathfinding
             return transform.position + new Vector3(x * nodeSize, y * nodeSize, 0);
         }
 
+        // Read once a frame.
         internal bool Walkable(int x, int y)
         {
-            int obstacle = LayerMask.NameToLayer("Obstacle");
-            return x >= 0 && y >= 0 && x < width && y < depth
-                && !Physics2D.OverlapCircleAll(Center(x, y), 0, 1 << obstacle).Any();
+            if (readFrame != Host.frame)
+            {
+                readFrame = Host.frame;
+                walkable = new bool[width, depth];
+                var obstacles = Physics2D.OverlapCircleAll(transform.position, float.MaxValue, 1 << LayerMask.NameToLayer("Obstacle"));
+                for (int i = 0; i < width; i++)
+                {
+                    for (int j = 0; j < depth; j++)
+                    {
+                        walkable[i, j] = !obstacles.Any(o => ((BoxCollider2D)o).Contains(Center(i, j)));
+                    }
+                }
+            }
+            return x >= 0 && y >= 0 && x < width && y < depth && walkable[x, y];
         }
 
         public NNInfo GetNearest(Vector3 position, NNConstraint constraint)
