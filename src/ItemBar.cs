@@ -86,6 +86,7 @@ public class ItemBar : MonoBehaviour
                 else if (selectedObject.tag == "CatBowlUI" || selectedObject.tag == "WaterBowlUI")
                 {
                     selectedObject = null;
+                    selectedItem = null;
                     check = null;
                     clicked = false;
                 }
