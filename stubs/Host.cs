@@ -23,7 +23,7 @@ namespace UnityEngine
         internal static bool pressed;
         internal static KeyCode? key;
         static Button clicked;
-        internal static int frame;
+        static int frame;
 
         public static bool Quit { get; internal set; }
 

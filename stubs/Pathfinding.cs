@@ -32,8 +32,6 @@ namespace Pathfinding
         public int width = 20;
         public int depth = 12;
         public float nodeSize = 1f;
-        private bool[,] walkable;
-        private int readFrame = -1;
 
         public AstarPath()
         {
@@ -45,35 +43,32 @@ namespace Pathfinding
             return transform.position + new Vector3(x * nodeSize, y * nodeSize, 0);
         }
 
-        // Read once a frame.
-        internal bool Walkable(int x, int y)
+        // Which nodes are walkable, read now.
+        internal bool[,] Walkable()
         {
-            if (readFrame != Host.frame)
+            var walkable = new bool[width, depth];
+            var obstacles = Physics2D.OverlapCircleAll(transform.position, float.MaxValue, 1 << LayerMask.NameToLayer("Obstacle"));
+            for (int x = 0; x < width; x++)
             {
-                readFrame = Host.frame;
-                walkable = new bool[width, depth];
-                var obstacles = Physics2D.OverlapCircleAll(transform.position, float.MaxValue, 1 << LayerMask.NameToLayer("Obstacle"));
-                for (int i = 0; i < width; i++)
+                for (int y = 0; y < depth; y++)
                 {
-                    for (int j = 0; j < depth; j++)
-                    {
-                        walkable[i, j] = !obstacles.Any(o => ((BoxCollider2D)o).Contains(Center(i, j)));
-                    }
+                    walkable[x, y] = !obstacles.Any(o => ((BoxCollider2D)o).Contains(Center(x, y)));
                 }
             }
-            return x >= 0 && y >= 0 && x < width && y < depth && walkable[x, y];
+            return walkable;
         }
 
         public NNInfo GetNearest(Vector3 position, NNConstraint constraint)
         {
             GraphNode best = null;
             float bestDistance = float.MaxValue;
+            bool[,] walkable = constraint.constrainWalkability ? Walkable() : null;
             for (int x = 0; x < width; x++)
             {
                 for (int y = 0; y < depth; y++)
                 {
                     float distance = Vector3.Distance(Center(x, y), position);
-                    if (distance < bestDistance && (!constraint.constrainWalkability || Walkable(x, y)))
+                    if (distance < bestDistance && (!constraint.constrainWalkability || walkable[x, y]))
                     {
                         best = new GraphNode { x = x, y = y };
                         bestDistance = distance;
@@ -84,7 +79,7 @@ namespace Pathfinding
         }
 
         // Steps from the goal over walkable nodes: how many steps each reached node lies from it.
-        internal Dictionary<(int, int), int> StepsTo(GraphNode goal)
+        internal Dictionary<(int, int), int> StepsTo(GraphNode goal, bool[,] walkable)
         {
             var steps = new Dictionary<(int, int), int> { [(goal.x, goal.y)] = 0 };
             var open = new Queue<(int, int)>();
@@ -94,7 +89,7 @@ namespace Pathfinding
                 var (x, y) = open.Dequeue();
                 foreach (var next in new[] { (x + 1, y), (x - 1, y), (x, y + 1), (x, y - 1) })
                 {
-                    if (!steps.ContainsKey(next) && Walkable(next.Item1, next.Item2))
+                    if (!steps.ContainsKey(next) && next.Item1 >= 0 && next.Item2 >= 0 && next.Item1 < width && next.Item2 < depth && walkable[next.Item1, next.Item2])
                     {
                         steps[next] = steps[(x, y)] + 1;
                         open.Enqueue(next);
@@ -110,9 +105,9 @@ namespace Pathfinding
         // Both nodes walkable and in one connected area.
         public static bool IsPathPossible(GraphNode a, GraphNode b)
         {
-            AstarPath grid = AstarPath.active;
-            return a != null && b != null && grid.Walkable(a.x, a.y) && grid.Walkable(b.x, b.y)
-                && grid.StepsTo(b).ContainsKey((a.x, a.y));
+            bool[,] walkable = AstarPath.active.Walkable();
+            return a != null && b != null && walkable[a.x, a.y] && walkable[b.x, b.y]
+                && AstarPath.active.StepsTo(b, walkable).ContainsKey((a.x, a.y));
         }
     }
 
@@ -136,7 +131,7 @@ namespace Pathfinding
             Vector3 next = target.position;
             if (here.x != goal.x || here.y != goal.y)
             {
-                var steps = grid.StepsTo(goal);
+                var steps = grid.StepsTo(goal, grid.Walkable());
                 if (!steps.TryGetValue((here.x, here.y), out int left))
                 {
                     return;
