@@ -111,7 +111,7 @@ namespace UnityEngine
 
         static void Click(Button button)
         {
-            if (button.interactable && button != null)
+            if (button != null && button.interactable)
             {
                 if (EventSystem.current != null)
                 {
