@@ -11,12 +11,14 @@ public class BeserkCat : MonoBehaviour
     GameObject target;
     [Header("Beserk Conditions")]
     public float timeUntilBeserk;
+    private float beserkDelay;
     public bool isBeserk;
 
     private void Start()
     {
         catSpriteRenderer = GetComponent<SpriteRenderer>();
         catMovement = GetComponent<CatMovement>();
+        beserkDelay = timeUntilBeserk;
     }
     // Update is called once per frame
     void Update()
@@ -39,7 +41,7 @@ public class BeserkCat : MonoBehaviour
         }
         else
         {
-            timeUntilBeserk = 0;
+            timeUntilBeserk = beserkDelay;
         }
 
         //lost the player

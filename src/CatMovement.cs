@@ -252,7 +252,7 @@ public class CatMovement : MonoBehaviour
 
             // Choose destination based on the nearest location
             destination = filledBowls[0].transform;
-            float closestDistance = Vector2.Distance(transform.position, filledBowls[0].transform.position);
+            float closestDistance = float.MaxValue;
 
             foreach (var bowl in filledBowls)
             {
@@ -339,6 +339,7 @@ public class CatMovement : MonoBehaviour
                             LocationSecured = false;
                             aiSetter.target = null;
                             destination.transform.parent.gameObject.layer = LayerMask.NameToLayer("Default");
+                            destination = null;
                             catAnimator.SetBool("Idle", true);
                         }
                     }
@@ -457,6 +458,7 @@ public class CatMovement : MonoBehaviour
             if (waterBowlSprite.sprite == GlobalSpriteStorage.halfEmptyWaterBowl)
             {
                 waterBowlSprite.sprite = GlobalSpriteStorage.emptyWaterBowl;
+                destination.parent.gameObject.GetComponent<MoveUnfilled>().enabled = true;
             }
             else
             {

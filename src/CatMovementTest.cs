@@ -183,7 +183,7 @@ public class CatMovementTest : MovementBase
             else
             {
                 destination = filledBowls[0].transform;
-                float closestDistance = Vector2.Distance(transform.position, filledBowls[0].transform.position);
+                float closestDistance = float.MaxValue;
                 for (int i = 0; i < filledBowls.Length; i++)
                 {
                     if (filledBowls[i].layer == LayerMask.NameToLayer("Default"))
@@ -230,6 +230,12 @@ public class CatMovementTest : MovementBase
                         {
                             aiSetter.target = destination;
                             catAnimator.SetBool("Idle", false);
+                        }
+                        else
+                        {
+                            LocationSecured = false;
+                            destination.parent.gameObject.layer = LayerMask.NameToLayer("Default");
+                            destination = null;
                         }
                     }
                 }
@@ -351,6 +357,7 @@ public class CatMovementTest : MovementBase
             if (waterbowl.sprite == GlobalSpriteStorage.halfEmptyWaterBowl)
             {
                 waterbowl.sprite = GlobalSpriteStorage.emptyWaterBowl;
+                destination.parent.gameObject.GetComponent<MoveUnfilled>().enabled = true;
             }
             else
             {

@@ -72,11 +72,11 @@ public class CleanlinessBar : MonoBehaviour
     {
         if (int.Parse(ScoreCount.text) < Score)
         {
-            ScoreCount.text = (int.Parse(ScoreCount.text) + ScoreIncreaseRate).ToString();
+            ScoreCount.text = Mathf.Min(int.Parse(ScoreCount.text) + ScoreIncreaseRate, Score).ToString();
         }
         else
         {
-            ScoreCount.text = (int.Parse(ScoreCount.text) - ScoreIncreaseRate).ToString();
+            ScoreCount.text = Mathf.Max(int.Parse(ScoreCount.text) - ScoreIncreaseRate, Score).ToString();
         }
     }
     public void ReduceScore()

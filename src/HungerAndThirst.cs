@@ -102,14 +102,14 @@ public class HungerAndThirst : MonoBehaviour
     public float getEatingDuration()
     {
         currentFillAmount = hungerImage.fillAmount;
-        TimeTaken = MaxTimeTaken * (1 - (hunger / 100));
+        TimeTaken = MaxTimeTaken * (1 - currentFillAmount);
         ConsumingFood = true;
         return TimeTaken;
     }
     public float getDrinkingDuration()
     {
         currentFillAmount = thirstImage.fillAmount;
-        TimeTaken = MaxTimeTaken * (1 - (thirst / 100));
+        TimeTaken = MaxTimeTaken * (1 - currentFillAmount);
         ConsumingWater = true;
         return TimeTaken;
     }

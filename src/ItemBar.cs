@@ -27,7 +27,7 @@ public class ItemBar : MonoBehaviour
 
     }
 
-    private void FixedUpdate()
+    private void Update()
     {
         Vector2 mousepos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         RaycastHit2D hit = Physics2D.Raycast(mousepos, Vector2.zero);
@@ -62,7 +62,7 @@ public class ItemBar : MonoBehaviour
 
                 if (selectedObject.tag == "Food")
                 {
-                    if (hit.collider.gameObject.tag == "FoodBowl")
+                    if (hit.collider != null && hit.collider.gameObject.tag == "FoodBowl")
                     {
                         GameObject obj = hit.collider.gameObject;
                         StartCoroutine(PlayAnim(selectedItem));
@@ -73,7 +73,7 @@ public class ItemBar : MonoBehaviour
                 }
                 else if (selectedObject.tag == "Water")
                 {
-                    if (hit.collider.gameObject.tag == "WaterBowl")
+                    if (hit.collider != null && hit.collider.gameObject.tag == "WaterBowl")
                     {
                         GameObject obj = hit.collider.gameObject;
 
@@ -151,8 +151,8 @@ public class ItemBar : MonoBehaviour
                     if (!hungerAndThirst.ConsumingFood && !hungerAndThirst.ConsumingWater)
                     {
                         if (!move.LocationSecured ||
-                            (move.LocationSecured && move.destination.gameObject.name == "StandInFoodBowl") ||
-                            (move.LocationSecured && move.destination.gameObject.name == "StandInWaterBowl"))
+                            (move.LocationSecured && move.destination != null && move.destination.gameObject.name == "StandInFoodBowl") ||
+                            (move.LocationSecured && move.destination != null && move.destination.gameObject.name == "StandInWaterBowl"))
                         {
                             move.ChooseDestination();
                         }

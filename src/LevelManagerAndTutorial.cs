@@ -38,6 +38,7 @@ public class LevelManagerAndTutorial : PauseSystem
         else
         {
             UnpauseGame();
+            listofActiveMenus.Remove(gameObject);
         }
     }
 

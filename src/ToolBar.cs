@@ -295,8 +295,8 @@ public class ToolBar : MonoBehaviour
                     if (!hungerAndThirst.ConsumingFood && !hungerAndThirst.ConsumingWater)
                     {
                         if (!move.LocationSecured ||
-                            (move.LocationSecured && move.destination.gameObject.name == "StandInFoodBowl") ||
-                            (move.LocationSecured && move.destination.gameObject.name == "StandInWaterBowl"))
+                            (move.LocationSecured && move.destination != null && move.destination.gameObject.name == "StandInFoodBowl") ||
+                            (move.LocationSecured && move.destination != null && move.destination.gameObject.name == "StandInWaterBowl"))
                         {
                             move.ChooseDestination();
                         }

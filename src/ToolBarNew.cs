@@ -18,8 +18,8 @@ public class ToolBarNew: MonoBehaviour
     public GameObject bowl, water, waterbottle, foodbag, trashcan;
 
     /// <summary>
-    /// Id of the item spawned last; LoadItem compares it with the new id to decide whether to
-    /// destroy the held item first.
+    /// Id of the item spawned last; LoadItem destroys the held item first when the new id differs
+    /// or the item is still on the cursor.
     /// </summary>
     public int check;
     
@@ -196,7 +196,7 @@ public class ToolBarNew: MonoBehaviour
     {
         Vector2 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         itemId = id;
-        if (check != itemId)
+        if (check != itemId || clicked)
         {
             SwitchItem();
         }
@@ -265,7 +265,7 @@ public class ToolBarNew: MonoBehaviour
                     // StandInFoodBowl or StandInWaterBowl object.
                     if (!hungerAndThirst.ConsumingFood && !hungerAndThirst.ConsumingWater)
                     {
-                        if (!(catMovement.LocationSecured) || (catMovement.LocationSecured && (catMovement.destination.gameObject.name == "StandInFoodBowl")) || (catMovement.LocationSecured && (catMovement.destination.gameObject.name == "StandInWaterBowl")))
+                        if (!(catMovement.LocationSecured) || (catMovement.LocationSecured && catMovement.destination != null && (catMovement.destination.gameObject.name == "StandInFoodBowl")) || (catMovement.LocationSecured && catMovement.destination != null && (catMovement.destination.gameObject.name == "StandInWaterBowl")))
                                 {
                                     catMovement.ChooseDestination();
                                 }

@@ -67,6 +67,7 @@ namespace UnityEngine
         public static float Max(float a, float b) => Math.Max(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);
         public static float Min(float a, float b) => Math.Min(a, b);
+        public static int Min(int a, int b) => Math.Min(a, b);
         public static float Abs(float f) => Math.Abs(f);
         public static float Clamp01(float f) => Math.Clamp(f, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);

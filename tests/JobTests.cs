@@ -64,7 +64,7 @@ public class JobTests
         Host.Button("Help");
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(GameObject.Find("Help Panel"));
-        Assert.True(help.MenusAlreadyActive());
+        Assert.False(help.MenusAlreadyActive());
         Load("TutorialLvl");
         Assert.Equal(0f, Time.timeScale);
         Host.Button("Back To Menu");
@@ -362,6 +362,8 @@ public class JobTests
         other.LoadItem(2);
         Host.Click(3, 3);
         other.LoadItem(0);
+        GameObject firstBag = other.selectedItem;
+        other.LoadItem(0);
         Host.Click(3, 3);
         GameObject bowl = At(3, 3);
         Assert.Equal("filledFoodBowls", bowl.tag);
@@ -371,6 +373,7 @@ public class JobTests
         Host.Click(3, 3);
         Assert.True(crate == null);
         Assert.True(bowl != null);
+        Assert.True(firstBag == null);
     }
 
     [Fact]
@@ -400,6 +403,7 @@ public class JobTests
         GameObject bag = bar.selectedItem;
         Host.Button("Food UI");
         Assert.True(bag != null);
+        Assert.DoesNotContain("NullReferenceException", Log(() => Host.Click(6, 3)));
         Host.Click(3, 3);
         Assert.Equal("filledFoodBowls", bowl.tag);
         Host.Button("Bowl UI");

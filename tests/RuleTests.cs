@@ -64,6 +64,7 @@ public class RuleTests
         Wall(-2, 2);
         bowl.layer = 0;
         cat.ChooseDestination();
+        Assert.True(cat.hungerAndthirst.starveAndThirst);
         Assert.Null(cat.aiSetter.target);
         Assert.False(cat.LocationSecured);
         Assert.Equal(0, bowl.layer);
@@ -88,6 +89,7 @@ public class RuleTests
         second.waterOdds = 5;
         Host.Wait(5);
         Assert.Same(GlobalSpriteStorage.emptyWaterBowl, SpriteOf(water));
+        Assert.True(water.GetComponent<MoveUnfilled>().enabled);
     }
 
     [Fact]
