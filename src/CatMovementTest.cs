@@ -102,7 +102,7 @@ public class CatMovementTest : MovementBase
     {
         if (Vector2.Distance(transform.position, destination.position) <= 0.3f && destination != exit)
         {
-            GameObject DetectedObject = (destination).gameObject.transform.parent.gameObject;
+            GameObject DetectedObject = destination.gameObject.transform.parent.gameObject;
             if (DetectedObject.CompareTag("filledFoodBowls"))
             {
                 if (hasCatAte == false)

@@ -50,7 +50,7 @@ public class Cleaning : MonoBehaviour
             {
                 if (hit.collider.gameObject.layer == LayerMask.NameToLayer("Contamination"))
                 {
-                    GameObject hitObject = (hit.collider).gameObject;
+                    GameObject hitObject = hit.collider.gameObject;
                     string name = hit.collider.gameObject.name;
                     switch (ActiveToolID)
                     {

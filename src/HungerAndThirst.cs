@@ -76,7 +76,7 @@ public class HungerAndThirst : MonoBehaviour
         DecreaseHungerThirst();
     }
 
-    private void DepleteHungerBar(UnityEngine.UI.Image image)
+    private void DepleteHungerBar(Image image)
     {
         //checks the amount of the image currently filled
         float currentFillAmount = image.fillAmount;
@@ -87,7 +87,7 @@ public class HungerAndThirst : MonoBehaviour
         //sets the image fill amount to iself minus the reduce rate
         image.fillAmount = newFillAmount;
     }
-    private void DepleteThirstBar(UnityEngine.UI.Image image)
+    private void DepleteThirstBar(Image image)
     {
         //the same as above
         float currentFillAmount = image.fillAmount;

@@ -37,7 +37,7 @@ public class ToolBarNew: MonoBehaviour
     /// </summary>
     public bool clicked = false;
 
-    public int itemId = new int();
+    public int itemId;
 
     void Update()
     {
@@ -72,7 +72,7 @@ public class ToolBarNew: MonoBehaviour
     /// </summary>
     public IEnumerator PlayAnim(GameObject selectedItem, GameObject hold)
     {
-        selectedItem.transform.position = hold.transform.Find("FillSpace").transform.position;
+        selectedItem.transform.position = hold.transform.Find("FillSpace").position;
         clicked = false;
         selectedItem.GetComponent<Animator>().SetBool("AnimActive", true);
         yield return new WaitForSeconds(1.5f);
@@ -265,7 +265,7 @@ public class ToolBarNew: MonoBehaviour
                     // StandInFoodBowl or StandInWaterBowl object.
                     if (!hungerAndThirst.ConsumingFood && !hungerAndThirst.ConsumingWater)
                     {
-                        if (!(catMovement.LocationSecured) || (catMovement.LocationSecured && catMovement.destination != null && (catMovement.destination.gameObject.name == "StandInFoodBowl")) || (catMovement.LocationSecured && catMovement.destination != null && (catMovement.destination.gameObject.name == "StandInWaterBowl")))
+                        if (!catMovement.LocationSecured || (catMovement.LocationSecured && catMovement.destination != null && catMovement.destination.gameObject.name == "StandInFoodBowl") || (catMovement.LocationSecured && catMovement.destination != null && catMovement.destination.gameObject.name == "StandInWaterBowl"))
                                 {
                                     catMovement.ChooseDestination();
                                 }
