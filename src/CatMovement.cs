@@ -99,7 +99,6 @@ public class CatMovement : MonoBehaviour
 
     public void FlipSpriteDirection()
     {
-        SpriteRenderer sr = gameObject.GetComponent<SpriteRenderer>();
         if (destination.name == "Left")
         {
             transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z);

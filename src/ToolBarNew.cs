@@ -99,8 +99,7 @@ public class ToolBarNew: MonoBehaviour
                 if (hitinfo.collider != null && hitinfo.collider.gameObject.tag == "FoodBowl" && hitinfo.collider.gameObject.layer == LayerMask.NameToLayer("Default"))
                 {
                     GameObject obj = hitinfo.collider.gameObject;
-                    MoveUnfilled move = obj.GetComponent<MoveUnfilled>();
-                    move.enabled = false;
+                    obj.GetComponent<MoveUnfilled>().enabled = false;
                     StartCoroutine(PlayAnim(selectedItem, obj));
                     obj.GetComponent<SpriteRenderer>().sprite = GlobalSpriteStorage.fullFoodBowl;
                     // After retagging, this bowl no longer matches the FoodBowl check, so it can't
@@ -117,8 +116,7 @@ public class ToolBarNew: MonoBehaviour
                 if (hitinfo.collider != null && hitinfo.collider.gameObject.tag == "WaterBowl" && hitinfo.collider.gameObject.layer == LayerMask.NameToLayer("Default"))
                 {
                     GameObject obj = hitinfo.collider.gameObject;
-                    MoveUnfilled move = obj.GetComponent<MoveUnfilled>();
-                    move.enabled = false;
+                    obj.GetComponent<MoveUnfilled>().enabled = false;
                     StartCoroutine(PlayAnim(selectedItem, obj));
                     obj.GetComponent<SpriteRenderer>().sprite = GlobalSpriteStorage.fullWaterBowl;
                     obj.tag = "filledWaterBowls";
@@ -135,10 +133,8 @@ public class ToolBarNew: MonoBehaviour
                 // Dropping the reference leaves the bowl in the scene.
                 if (hitinfo.collider == null || hitinfo.collider.gameObject.tag == "Screen")
                 {
-                    BoxCollider2D collider = selectedItem.GetComponent<BoxCollider2D>();
-                    collider.enabled = true;
-                    MoveUnfilled move = selectedItem.GetComponent<MoveUnfilled>();
-                    move.enabled = true;
+                    selectedItem.GetComponent<BoxCollider2D>().enabled = true;
+                    selectedItem.GetComponent<MoveUnfilled>().enabled = true;
                     selectedItem = null;
                     clicked = false;
                     
@@ -151,10 +147,8 @@ public class ToolBarNew: MonoBehaviour
             case 3:
                 if (hitinfo.collider == null || hitinfo.collider.gameObject.tag == "Screen")
                 {
-                    BoxCollider2D collider = selectedItem.GetComponent<BoxCollider2D>();
-                    collider.enabled = true;
-                    MoveUnfilled move = selectedItem.GetComponent<MoveUnfilled>();
-                    move.enabled = true;
+                    selectedItem.GetComponent<BoxCollider2D>().enabled = true;
+                    selectedItem.GetComponent<MoveUnfilled>().enabled = true;
                     selectedItem = null;
                     clicked = false;
                 }
